@@ -196,20 +196,20 @@ namespace LovciPokladu
                         banlist.Add(sf);
                         history.Pop();
                         candidate = history.Pop();
-                    } else {
-                        //Where should it go:
-                        if (candidate.X < sf.X) {
-                            dir = Move.Left;
-                        }
-                        else if (candidate.X > sf.X) {
-                            dir = Move.Right;
-                        }
-                        else if (candidate.Y < sf.Y) {
-                            dir = Move.Up;
-                        }
-                        else if (candidate.Y > sf.Y) {
-                            dir = Move.Down;
-                        }
+                    }
+
+                    //Where should it go:
+                    if (candidate.X < sf.X) {
+                        dir = Move.Left;
+                    }
+                    else if (candidate.X > sf.X) {
+                        dir = Move.Right;
+                    }
+                    else if (candidate.Y < sf.Y) {
+                        dir = Move.Up;
+                    }
+                    else if (candidate.Y > sf.Y) {
+                        dir = Move.Down;
                     }
                 }
             } while (Communicator.Talk($"tah?id={(Application.Current as App).GameID}&pohyb={(char)dir}"));

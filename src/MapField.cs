@@ -83,6 +83,18 @@ namespace LovciPokladu
         }
         #endregion
 
+        /// <summary>
+        /// Cells compare by position, as FFNode does, so a cell from an earlier map matches the
+        /// same cell of the current one.
+        /// </summary>
+        public override int GetHashCode()
+        {
+            return (string.Concat(X, Y).GetHashCode());
+        }
 
+        public override bool Equals(object obj)
+        {
+            return obj is MapField that && that.X == X && that.Y == Y;
+        }
     }
 }
