@@ -92,28 +92,33 @@ namespace LovciPokladu
 
                 msg += "\n\nSpustit další hru?";
 
-                if (System.Windows.Forms.MessageBox.Show(msg, "Hra skončila!", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Information) == System.Windows.Forms.DialogResult.Yes)
+                // Windows may only be closed, created and shut down on the UI thread, and Talk may
+                // be called from another thread.
+                app.Dispatcher.Invoke(() =>
                 {
-                    // Own cleanup procedure because there bug when you open new window, which shuts at beginning down the currenly opened one.
-                    Application.Current.ShutdownMode = System.Windows.ShutdownMode.OnExplicitShutdown;
+                    if (System.Windows.Forms.MessageBox.Show(msg, "Hra skončila!", System.Windows.Forms.MessageBoxButtons.YesNo, System.Windows.Forms.MessageBoxIcon.Information) == System.Windows.Forms.DialogResult.Yes)
+                    {
+                        // Own cleanup procedure because there bug when you open new window, which shuts at beginning down the currenly opened one.
+                        Application.Current.ShutdownMode = System.Windows.ShutdownMode.OnExplicitShutdown;
 
-                    //Work-around NewGame
-                    foreach (var window in app.Windows) {
-                        if (window is MainWindow) {
-                            (window as Window).Close();
+                        //Work-around NewGame
+                        foreach (var window in app.Windows) {
+                            if (window is MainWindow) {
+                                (window as Window).Close();
+                            }
                         }
-                    }
                     
-                    var w = new MainWindow();
-                    w.Show();
+                        var w = new MainWindow();
+                        w.Show();
 
-                    //Work-around part 2.
-                    Application.Current.ShutdownMode = System.Windows.ShutdownMode.OnMainWindowClose;
-                }
-                else
-                {
-                    Application.Current.Shutdown();
-                }
+                        //Work-around part 2.
+                        Application.Current.ShutdownMode = System.Windows.ShutdownMode.OnMainWindowClose;
+                    }
+                    else
+                    {
+                        Application.Current.Shutdown();
+                    }
+                });
 
                 // Returned false even when a new game was started, so the caller does not keep
                 // sending moves for the finished game id.

@@ -101,7 +101,7 @@ namespace LovciPokladu
 
         /// <summary>
         /// Keeps moving until a request returns false, which happens at game end, on a server error
-        /// or on a failed connection.
+        /// or on a failed connection, or until a dead end leaves no cell to step back to.
         /// </summary>
         private void Button_Click_1(object sender, RoutedEventArgs e) //***AI***
         {
@@ -192,9 +192,11 @@ namespace LovciPokladu
                         System.Windows.Forms.MessageBox.Show("Žádná cesta, jdu zpět.");
                         // The current cell is banned and popped, then the previous cell is popped
                         // as well; it is pushed again on the next pass when the player stands on
-                        // it.
+                        // it. With no previous cell there is nowhere to step back, so the AI stops.
                         banlist.Add(sf);
                         history.Pop();
+                        if (history.Count == 0)
+                            break;
                         candidate = history.Pop();
                     }
 
