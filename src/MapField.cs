@@ -28,13 +28,13 @@ namespace LovciPokladu
         public int X
         {
             get { return _x; }
-            set { _x = value; OnPropertyChanged(); OnPropertyChanged("Lol"); }
+            set { _x = value; OnPropertyChanged(); }
         }
 
         public int Y
         {
             get { return _y; }
-            set { _y = value; OnPropertyChanged(); OnPropertyChanged("Lol"); }
+            set { _y = value; OnPropertyChanged(); }
         }
 
         public string Type
